@@ -87,7 +87,7 @@ namespace ZBattleSkill.Example
 
         /// <summary>
         /// One typed line is one tick: ctrl+e, ctrl+q, e or q releases that key; a number N picks element N
-        /// of the open inquiry; wait S lets S seconds pass.
+        /// of the open inquiry; wait S lets S seconds pass; hit D has the nearest living enemy strike the player for D.
         /// </summary>
         public static void Play(Mission mission, string line)
         {
@@ -97,6 +97,10 @@ namespace ZBattleSkill.Example
             if (words[0] == "wait")
             {
                 dt = float.Parse(words[1]);
+            }
+            else if (words[0] == "hit")
+            {
+                mission.Hit(mission.MainAgent, mission.GetNearbyAllyAgents(mission.MainAgent.GetTargetPosition(), float.MaxValue, mission.PlayerEnemyTeam).FirstOrDefault(), int.Parse(words[1]));
             }
             else if (int.TryParse(line, out n) && InformationManager.Inquiry != null)
             {

@@ -35,6 +35,10 @@ namespace ZBattleSkill
         /// until a choice is made.
         /// </summary>
         float skill_cd;
+        /// <summary>
+        /// End of ability 4's 30 seconds, during which a hit leaves the player at health 1 at least.
+        /// </summary>
+        MissionTime skill_resist;
         void InitBattleTest()
         {
             InformationManager.DisplayMessage(new InformationMessage(new TextObject("----------测试加载成功-------------").ToString()));
@@ -43,6 +47,10 @@ namespace ZBattleSkill
 
         public override void OnAgentHit(Agent affAgent1, Agent affAgent2, int damage, int weaponKind, int currentWeaponUsageIndex)
         {
+            if (affAgent1 == PlayerAgent && !skill_resist.IsPast && affAgent1.Health < 1)
+            {
+                affAgent1.Health = 1;
+            }
         }
 
         private bool _playerinbattle;
@@ -73,7 +81,7 @@ namespace ZBattleSkill
                     if (skill_cooldown.IsPast)
                     {
                         // The cooldown starts before the effect runs, so it is spent even when no
-                        // enemy is found or, for ability 4, when the switch has no case for it.
+                        // enemy is found.
                         skill_cooldown = MissionTime.SecondsFromNow(skill_cd);
                         InformationManager.AddQuickInformation(new TextObject("你使用了[" + skill_name + "]"), 0, null, "event:/ui/mission/arena_victory");
                         switch (skill_id)
@@ -109,6 +117,9 @@ namespace ZBattleSkill
                                     C_msg("附近没有找到敌人!", Color.White);
                                 }
 
+                                break;
+                            case 4:
+                                skill_resist = MissionTime.SecondsFromNow(30f);
                                 break;
                         }
                     }

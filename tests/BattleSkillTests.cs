@@ -110,5 +110,14 @@ namespace ZBattleSkill.Tests
             Play(mission, "wait 60", "ctrl+q");
             Assert.Equal(70, mission.MainAgent.Health);
         }
+
+        [Fact]
+        public void ResistingDeath()
+        {
+            Mission mission = Play(Start(new Campaign()), "ctrl+e", "4", "ctrl+q", "hit 100");
+            Assert.Equal(1, mission.MainAgent.Health);
+            Play(mission, "wait 31", "hit 100");
+            Assert.False(mission.MainAgent.IsActive());
+        }
     }
 }

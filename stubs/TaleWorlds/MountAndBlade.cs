@@ -114,6 +114,18 @@ namespace TaleWorlds.MountAndBlade
             }
             InputManager = new InputContext();
         }
+
+        /// <summary>
+        /// The blow takes damage off the victim's health, then each behaviour hears of the hit.
+        /// </summary>
+        public void Hit(Agent victim, Agent attacker, int damage)
+        {
+            victim.Health -= damage;
+            foreach (MissionBehaviour behaviour in Behaviours)
+            {
+                behaviour.OnAgentHit(victim, attacker, damage, 0, 0);
+            }
+        }
     }
 
     /// <summary>
