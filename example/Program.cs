@@ -25,7 +25,7 @@ namespace ZBattleSkill.Example
             while ((line = Console.ReadLine()) != null)
             {
                 Play(mission, line.Trim());
-                Console.WriteLine("HP " + mission.MainAgent.Health + "/" + mission.MainAgent.HealthLimit);
+                Console.WriteLine(mission.MainAgent == null ? "HP 0" : "HP " + mission.MainAgent.Health + "/" + mission.MainAgent.HealthLimit);
             }
         }
 
@@ -98,7 +98,7 @@ namespace ZBattleSkill.Example
             {
                 dt = float.Parse(words[1]);
             }
-            else if (words[0] == "hit")
+            else if (words[0] == "hit" && mission.MainAgent != null)
             {
                 mission.Hit(mission.MainAgent, mission.GetNearbyAllyAgents(mission.MainAgent.GetTargetPosition(), float.MaxValue, mission.PlayerEnemyTeam).FirstOrDefault(), int.Parse(words[1]));
             }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using TaleWorlds.CampaignSystem;
@@ -76,7 +77,7 @@ namespace ZBattleSkill
                 }
                 // Switching ability does not reset skill_cooldown, so a new choice still waits out
                 // the previous ability's remaining time.
-                if (Mission.InputManager.IsControlDown() && Mission.InputManager.IsKeyReleased(InputKey.Q) && skill_id > 0)
+                if (Mission.InputManager.IsControlDown() && Mission.InputManager.IsKeyReleased(InputKey.Q) && skill_id > 0 && CheckAlive(PlayerAgent))
                 {
                     if (skill_cooldown.IsPast)
                     {
@@ -87,9 +88,8 @@ namespace ZBattleSkill
                         switch (skill_id)
                         {
                             case 1:
-                                // Example: HealthLimit 100 adds 15. The result is not clamped to
-                                // HealthLimit.
-                                PlayerAgent.Health += (PlayerAgent.HealthLimit * 0.15f);
+                                // Example: HealthLimit 100 adds 15, up to HealthLimit.
+                                PlayerAgent.Health = Math.Min(PlayerAgent.Health + (PlayerAgent.HealthLimit * 0.15f), PlayerAgent.HealthLimit);
                                 break;
                             case 2:
                                 // GetNearbyAllyAgents is given the enemy team, so this collects

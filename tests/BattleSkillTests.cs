@@ -74,6 +74,8 @@ namespace ZBattleSkill.Tests
         public void Healing()
         {
             Assert.Equal(55, Play(Start(new Campaign()), "ctrl+e", "1", "ctrl+q").MainAgent.Health);
+            Assert.Equal(100, Play(Start(new Campaign(), false, m => m.MainAgent.Health = 95), "ctrl+e", "1", "ctrl+q").MainAgent.Health);
+            Assert.Null(Play(Start(new Campaign()), "ctrl+e", "1", "hit 100", "ctrl+q").MainAgent);
         }
 
         [Fact]
@@ -117,7 +119,7 @@ namespace ZBattleSkill.Tests
             Mission mission = Play(Start(new Campaign()), "ctrl+e", "4", "ctrl+q", "hit 100");
             Assert.Equal(1, mission.MainAgent.Health);
             Play(mission, "wait 31", "hit 100");
-            Assert.False(mission.MainAgent.IsActive());
+            Assert.Null(mission.MainAgent);
         }
     }
 }

@@ -116,7 +116,8 @@ namespace TaleWorlds.MountAndBlade
         }
 
         /// <summary>
-        /// The blow takes damage off the victim's health, then each behaviour hears of the hit.
+        /// The blow takes damage off the victim's health, then each behaviour hears of the hit; a player
+        /// left without health has no MainAgent from then on.
         /// </summary>
         public void Hit(Agent victim, Agent attacker, int damage)
         {
@@ -124,6 +125,10 @@ namespace TaleWorlds.MountAndBlade
             foreach (MissionBehaviour behaviour in Behaviours)
             {
                 behaviour.OnAgentHit(victim, attacker, damage, 0, 0);
+            }
+            if (victim == MainAgent && !victim.IsActive())
+            {
+                MainAgent = null;
             }
         }
     }
