@@ -46,11 +46,11 @@ namespace ZBattleSkill
             _playerinbattle = true;
         }
 
-        public override void OnAgentHit(Agent affAgent1, Agent affAgent2, int damage, int weaponKind, int currentWeaponUsageIndex)
+        public override void OnAgentHit(Agent affectedAgent, Agent affectorAgent, int damage, int weaponKind, int currentWeaponUsageIndex)
         {
-            if (affAgent1 == PlayerAgent && !skill_resist.IsPast && affAgent1.Health < 1)
+            if (affectedAgent == PlayerAgent && !skill_resist.IsPast && affectedAgent.Health < 1)
             {
-                affAgent1.Health = 1;
+                affectedAgent.Health = 1;
             }
         }
 
@@ -95,10 +95,10 @@ namespace ZBattleSkill
                                 // GetNearbyAllyAgents is given the enemy team, so this collects
                                 // agents of that team within 1000 units of the player's target
                                 // position.
-                                List<Agent> nuagentlist2 = Mission.Current.GetNearbyAllyAgents(PlayerAgent.GetTargetPosition(), 1000f, Mission.PlayerEnemyTeam).ToList();
-                                if (nuagentlist2.Count > 0)
+                                List<Agent> disarmTargets = Mission.Current.GetNearbyAllyAgents(PlayerAgent.GetTargetPosition(), 1000f, Mission.PlayerEnemyTeam).ToList();
+                                if (disarmTargets.Count > 0)
                                 {
-                                    Act_disarm(nuagentlist2, 3);
+                                    Act_disarm(disarmTargets, 3);
                                 }
                                 else
                                 {
@@ -107,10 +107,10 @@ namespace ZBattleSkill
 
                                 break;
                             case 3:
-                                List<Agent> agentlist222 = Mission.Current.GetNearbyAllyAgents(PlayerAgent.GetTargetPosition(), 1000f, Mission.PlayerEnemyTeam).ToList();
-                                if (agentlist222.Count > 0)
+                                List<Agent> charmTargets = Mission.Current.GetNearbyAllyAgents(PlayerAgent.GetTargetPosition(), 1000f, Mission.PlayerEnemyTeam).ToList();
+                                if (charmTargets.Count > 0)
                                 {
-                                    Act_Charm(agentlist222, 1);
+                                    Act_Charm(charmTargets, 1);
                                 }
                                 else
                                 {
@@ -180,7 +180,7 @@ namespace ZBattleSkill
         /// </summary>
         private void Act_Charm(List<Agent> list, int num = 0)
         {
-            int CC = 0;
+            int charmed = 0;
             foreach (Agent agent in list)
             {
                 if (agent.Character.IsHero == false)
@@ -189,11 +189,11 @@ namespace ZBattleSkill
                     {
                         agent.SetTeam(PlayerAgent.Team, true);
                         InformationManager.DisplayMessage(new InformationMessage(new TextObject(agent.Name + "被" + PlayerAgent.Name + "感化了!").ToString()));
-                        CC++;
+                        charmed++;
                     }
                     // Only reached for non-heroes; non-human agents are skipped without being
                     // counted.
-                    if (CC >= num)
+                    if (charmed >= num)
                     {
                         break;
                     }
@@ -206,11 +206,11 @@ namespace ZBattleSkill
         /// </summary>
         private void Act_disarm(List<Agent> list, int num = 0)
         {
-            int CC1 = 0;
-            int CC2 = 0;
+            int disarmedAgents = 0;
+            int disarmedWeapons = 0;
             foreach (Agent agent in list)
             {
-                bool CC3 = false;
+                bool disarmed = false;
                 // E runs over equipment indices 0 to 4 and is cast to EquipmentIndex where
                 // DropItem and the emptiness check need it.
                 for (int E = 0; E < 5; E++)
@@ -222,29 +222,29 @@ namespace ZBattleSkill
                         {
                             InformationManager.DisplayMessage(new InformationMessage(new TextObject(agent.Name + "的[" + agent.Equipment[E].GetModifiedItemName() + "]被缴械了!").ToString()));
                             agent.DropItem((EquipmentIndex)E);
-                            CC2++;
-                            if (CC3 == false)
+                            disarmedWeapons++;
+                            if (disarmed == false)
                             {
-                                CC3 = true;
+                                disarmed = true;
                             }
                         }
                     }
 
                 }
-                if (CC3)
+                if (disarmed)
                 {
-                    CC1++;
+                    disarmedAgents++;
                 }
                 // Agents without a droppable weapon are not counted, so the loop keeps going down
                 // the list until num disarmed agents are found.
-                if (CC1 >= num)
+                if (disarmedAgents >= num)
                 {
                     break;
                 }
             }
-            // CC1 counts disarmed agents and CC2 weapons; for example 3 agents with 2 weapons each
+            // The message counts agents, then weapons; for example 3 agents with 2 weapons each
             // gives 3 and 6.
-            InformationManager.DisplayMessage(new InformationMessage(new TextObject(CC1 + "名士兵的" + CC2 + "把武器被缴械了!").ToString()));
+            InformationManager.DisplayMessage(new InformationMessage(new TextObject(disarmedAgents + "名士兵的" + disarmedWeapons + "把武器被缴械了!").ToString()));
         }
     }
 }
