@@ -31,13 +31,11 @@ namespace ZBattleSkill
         {
         }
 
-        public void FindBattle(IMission misson)
+        public void FindBattle(IMission mission)
         {
             // The cast assumes every started mission is a Mission; non-combat missions get no
             // ability logic.
-            bool chan = ((Mission)misson).CombatType == Mission.MissionCombatType.Combat;
-            bool trt = true;
-            if (chan && trt)
+            if (((Mission)mission).CombatType == Mission.MissionCombatType.Combat)
             {
                 // Missions without a scene are skipped so the logic is not added to them.
                 if (Mission.Current.Scene != null)
